@@ -1,8 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using SERP.Framework.Common.Configs;
-using SERP.Framework.Models.BaseModels;
 using SERP.ZalroLio.DB.Configs;
 using SERP.ZalroLio.ExtendBusiness.Interface;
 using SERP.ZalroLio.ExtendBusiness.Service;

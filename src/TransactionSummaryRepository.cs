@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using S_ERP.BillingService.ExtendBusiness.Model;
-using SERP.FileManagementService.Business;
 using SERP.Framework.Common;
 using SERP.Framework.DB.Extensions;
 using SERP.ZalroLio.ExtendBusiness.Interface;

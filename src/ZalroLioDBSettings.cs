@@ -1,0 +1,7 @@
+namespace SERP.ZalroLio.DB.Configs
+{
+    public class ZalroLioDBSettings
+    {
+        public string ConnectionString { get; set; }
+    }
+}
