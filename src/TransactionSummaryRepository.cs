@@ -137,7 +137,7 @@ namespace SERP.ZalroLio.ExtendBusiness
             {
                 _dbcontext.TransactionSummaries.Remove(ts);
             }
-             await Task.CompletedTask;
+             await _dbcontext.SaveChangesAsync();
         }
 
         #endregion
