@@ -51,22 +51,23 @@ public class TransactionSummaryBusinessTests : IDisposable
 
     private static TransactionSummaryQueryModel Query(string? sort = null) => new() { CurrentPage = 1, PageSize = 10, Sort = sort };
 
+    private static string ConnectionString(IConfiguration configuration)
+    {
+        using var provider = new ServiceCollection().RegisterExtendZalroLioServiceComponents(configuration).BuildServiceProvider();
+        using var scope = provider.CreateScope();
+        Assert.NotNull(scope.ServiceProvider.GetRequiredService<ITransactionSummaryBusiness>());
+        return scope.ServiceProvider.GetRequiredService<ExtendZalroLioContext>().Database.GetConnectionString();
+    }
+
     [Fact]
     public void Registration_ScopesTheParts_AndFallsBackToDbSettings()
     {
-        var services = new ServiceCollection();
-        services.RegisterExtendZalroLioServiceComponents(Configuration(("ZalroLioDBSettings:ConnectionString", "Server=one"), ("DbSettings:ConnectionString", "Server=two")));
+        var services = new ServiceCollection().RegisterExtendZalroLioServiceComponents(Configuration(("DbSettings:ConnectionString", "Server=two")));
         Assert.All(services.Where(d => d.ServiceType == typeof(ExtendZalroLioContext) || d.ServiceType == typeof(ITransactionSummaryRepository) || d.ServiceType == typeof(ITransactionSummaryBusiness)),
             d => Assert.Equal(ServiceLifetime.Scoped, d.Lifetime));
-        using (var scope = services.BuildServiceProvider().CreateScope())
-        {
-            Assert.NotNull(scope.ServiceProvider.GetRequiredService<ITransactionSummaryBusiness>());
-            Assert.StartsWith("Data Source=one;", scope.ServiceProvider.GetRequiredService<ExtendZalroLioContext>().Database.GetConnectionString());
-        }
-
-        var fallback = new ServiceCollection().RegisterExtendZalroLioServiceComponents(Configuration(("ZalroLioDBSettings:ConnectionString", " "), ("DbSettings:ConnectionString", "Server=two")));
-        using var fallbackScope = fallback.BuildServiceProvider().CreateScope();
-        Assert.StartsWith("Data Source=two;", fallbackScope.ServiceProvider.GetRequiredService<ExtendZalroLioContext>().Database.GetConnectionString());
+        Assert.StartsWith("Data Source=one;", ConnectionString(Configuration(("ZalroLioDBSettings:ConnectionString", "Server=one"), ("DbSettings:ConnectionString", "Server=two"))));
+        Assert.StartsWith("Data Source=two;", ConnectionString(Configuration(("ZalroLioDBSettings:ConnectionString", " "), ("DbSettings:ConnectionString", "Server=two"))));
+        Assert.StartsWith("Data Source=two;", ConnectionString(Configuration(("DbSettings:ConnectionString", "Server=two"))));
     }
 
     [Fact]
