@@ -1,4 +1,4 @@
-// A host's part: register the module, point it at the SQL Server stand-in, add data, run each job.
+// A host's part: register the module, point it at the SQL Server stand-in, add data, run each operation.
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using S_ERP.BillingService.ExtendBusiness.Model;

@@ -85,20 +85,20 @@ namespace SERP.ZalroLio.ExtendBusiness
 
         public async Task<IEnumerable<TransactionSummary>> ListAllAsync(TransactionSummaryQueryModel queryModel)
         {
-            var paginationData = await BuildQuery(queryModel);
+            var query = await BuildQuery(queryModel);
 
             var sortClauses = string.Empty;
             // Same default-sort rule as the paged read, so both return rows in the same order.
             if (string.IsNullOrWhiteSpace(queryModel.Sort) || queryModel.Sort.Equals("-LastModifiedOnDate"))
             {
-                paginationData = paginationData.OrderBy(x => x.THANG);
+                query = query.OrderBy(x => x.THANG);
 
             }
             else
             {
                 sortClauses = queryModel.Sort;
             }
-            var result = await paginationData.ListAllAsync(queryModel.CurrentPage.Value, queryModel.PageSize.Value, sortClauses);
+            var result = await query.ListAllAsync(queryModel.CurrentPage.Value, queryModel.PageSize.Value, sortClauses);
 
             return result;
         }
